@@ -82,6 +82,7 @@ public class ControllerManager : MonoBehaviour
         drawingElements.Clear();
         // Invoke calls by method name, so renaming ClearSpellCasted stops this call without a
         // compile error.
+        SpellSync.SpellStarted();
         Invoke("ClearSpellCasted", 0.5f);
         spell = null;
         // The indicator marks the start point for the escape and activation distance checks.
@@ -105,6 +106,7 @@ public class ControllerManager : MonoBehaviour
             triggered = false;
             triggeredAt = -1f;
             Debug.Log("triggered");
+            SpellSync.SpellFinished(trackedData);
             Invoke("ClearSpellFinished", 0.5f);
             if (canCast && Vector3.Distance(transform.position, spellIndicator.transform.position) < ACTIVATION_DISTANCE)
             {

@@ -48,7 +48,7 @@ public class NamedPattern
         {
             for (int j = 0; j < height+1; j++)
             {
-				distanceMatrix[i,j] = DistanceFromVector(new Vector2((float)i/width, (float)j/(height+1)));
+				distanceMatrix[i,j] = DistanceFromVector(new Vector2((float)i/width, (float)j/height));
             }
         }
     }

@@ -57,7 +57,7 @@ public class Pattern
             {
                 for (var j = -5; j < 6; j += 1)
                 {
-                    if (x + i < 101 && x + i > 0 && y + j < 101 && y + j > 0)
+                    if (x + i < 101 && x + i >= 0 && y + j < 101 && y + j >= 0)
                     {
                         newMatrix [x + i + 101 * (y + j)] = true;
                     }

@@ -11,7 +11,7 @@ public static class ScoreManager {
     public static void GotRekt(CharacterContainer.CharacterType characterType) {
         if (characterType == CharacterContainer.CharacterType.ComputerIdle) {
             return;
-        } else if (characterType == CharacterContainer.CharacterType.Player) {
+        } else if (characterType == CharacterContainer.CharacterType.Human) {
             enemyScore++;
         } else if (characterType == CharacterContainer.CharacterType.ComputerActive) {
             playerScore++;
