@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Valve.VR;
 using Xunit;
@@ -74,7 +73,7 @@ public class SceneTests
     public void SwingDownThrowsTheShapesElementAtTheEnemy(string shape, string element)
     {
         Game.Start();
-        Game.Cast("left", (Vector2[])typeof(Game).GetField(char.ToUpper(shape[0]) + shape.Substring(1)).GetValue(null), -0.4f);
+        Game.Cast("left", shape == "circle" ? Game.Circle : shape == "triangle" ? Game.Triangle : Game.Diamond, -0.4f);
         var spell = Game.All<Spell>().Single();
         Assert.Equal(element, spell.type);
         Assert.Equal(Game.Player.gameObject.GetInstanceID(), spell.creatorID);

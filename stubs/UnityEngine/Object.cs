@@ -132,7 +132,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
+        internal Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
         public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 
         public static GameObject Find(string name) { return Engine.scene.FirstOrDefault(o => o.name == name); }
