@@ -80,9 +80,9 @@ public class ControllerManager : MonoBehaviour
         // remove drawing elements
         DisappearDrawingElements(false);
         drawingElements.Clear();
+        SpellSync.SpellStarted();
         // Invoke calls by method name, so renaming ClearSpellCasted stops this call without a
         // compile error.
-        SpellSync.SpellStarted();
         Invoke("ClearSpellCasted", 0.5f);
         spell = null;
         // The indicator marks the start point for the escape and activation distance checks.
