@@ -42,7 +42,7 @@ public class DrawingElement : MonoBehaviour
         ParticleSystem particleSystem = GetComponent<ParticleSystem>();
         particleSystem.Stop();
         ParticleSystem.Particle[] particles = new ParticleSystem.Particle[particleSystem.main.maxParticles];
-        particleSystem.GetParticles(particles);
+        int count = particleSystem.GetParticles(particles);
         float speed = 10f;
         float range = 0.5f;
         if (success)
@@ -50,12 +50,12 @@ public class DrawingElement : MonoBehaviour
             // A negative speed on success reverses each particle's direction.
             speed *= -1f;
         }
-        for (int i = 0; i < particles.Length; i++)
+        for (int i = 0; i < count; i++)
         {
             particles[i].velocity = particles[i].velocity.normalized * speed;
             particles[i].remainingLifetime = Random.Range(0f, range);
         }
-        particleSystem.SetParticles(particles, particles.Length);
+        particleSystem.SetParticles(particles, count);
         // The object lives range seconds, which matches the longest remaining lifetime given
         // above.
         Destroy(gameObject, range);

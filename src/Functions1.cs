@@ -114,9 +114,9 @@ public class Functions1 : MonoBehaviour
   {
     Vector3 n1 = normal;
     Vector3 n2 = new Vector3(1, 0, 0);
-    // Only an exact (1,0,0) normal switches the helper axis. A parallel helper would make the
-    // cross products zero.
-    if (n2 == n1)
+    // A normal parallel to the helper axis switches it, as a parallel helper would make the cross
+    // products zero.
+    if (Vector3.Cross(n1, n2) == Vector3.zero)
       n2 = new Vector3(0, -1, 0);
     var e1 = Vector3.Cross(normal, n2);
     var e2 = Vector3.Cross(normal, e1);

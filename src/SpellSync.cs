@@ -50,10 +50,11 @@ public static class SpellSync {
     }
 
     /// <summary>
-    /// Points accumulate until this runs.
+    /// Points accumulate, and two strokes stay a pair, until this runs.
     /// </summary>
     public static void ClearSpellFinished() {
         Debug.Log("Spell Finished Clear");
+        spellSyncStarted = false;
         spellFinished = false;
         mergedData.Clear();
     }

@@ -114,18 +114,28 @@ public class SceneTests
         Game.Player.CastSpell("water_protec", Vector3.zero, "left");
         Game.Player.CastSpell("fire_protec", Vector3.zero, "right");
         Vector3 left = Game.Hand("left"), right = Game.Hand("right");
-        Game.Run("left down", "right down");
-        for (int i = 0; i <= 10; i++)
+        void Cross(int framesBetweenPresses)
         {
-            Game.Move("left", left + new Vector3(0.06f, 0.06f, 0) * i);
-            Game.Move("right", right + new Vector3(-0.06f, 0.06f, 0) * i);
+            Game.Run("left down", "wait " + framesBetweenPresses, "right down");
+            for (int i = 0; i <= 10; i++)
+            {
+                Game.Move("left", left + new Vector3(0.06f, 0.06f, 0) * i);
+                Game.Move("right", right + new Vector3(-0.06f, 0.06f, 0) * i);
+            }
+            Game.Run("left up", "right up");
         }
-        Game.Run("left up", "right up");
+        Cross(0);
         Assert.All(Game.Player.activeShields.Values, s => Assert.True(s == null));
         Assert.Empty(Game.All<Shield>());
         var spell = Game.All<Spell>().Single();
         Assert.Equal("destroyer", spell.type);
         AssertAimedAtEnemy(spell);
+        // Presses 0.6 s apart are two single strokes, also after a pair.
+        Game.Wait(200);
+        Game.Move("left", left);
+        Game.Move("right", right);
+        Cross(30);
+        Assert.Empty(Game.All<Spell>());
     }
 
     [Fact]
