@@ -43,10 +43,10 @@ public class Functions1 : MonoBehaviour
     float c = 0;
 
     int n = points.Length;
-    // These are means, not sums. With them, Sxx = sumX2 - n*mean² is the centered sum of squares.
-    float sumX = points.Average(point => point.x);
-    float sumY = points.Average(point => point.y);
-    float sumZ = points.Average(point => point.z);
+    // Sxx = sumX2 - n*meanX² is the centered sum of squares.
+    float meanX = points.Average(point => point.x);
+    float meanY = points.Average(point => point.y);
+    float meanZ = points.Average(point => point.z);
     float sumX2 = points.Sum(point => point.x * point.x);
     float sumXY = points.Sum(point => point.x * point.y);
     float sumXZ = points.Sum(point => point.x * point.z);
@@ -54,12 +54,12 @@ public class Functions1 : MonoBehaviour
     float sumYZ = points.Sum(point => point.y * point.z);
     float sumZ2 = points.Sum(point => point.z * point.z);
 
-    float Sxx = sumX2 - n * sumX * sumX;
-    float Sxy = sumXY - n * sumX * sumY;
-    float Sxz = sumXZ - n * sumX * sumZ;
-    float Syy = sumY2 - n * sumY * sumY;
-    float Syz = sumYZ - n * sumY * sumZ;
-    float Szz = sumZ2 - n * sumZ * sumZ;
+    float Sxx = sumX2 - n * meanX * meanX;
+    float Sxy = sumXY - n * meanX * meanY;
+    float Sxz = sumXZ - n * meanX * meanZ;
+    float Syy = sumY2 - n * meanY * meanY;
+    float Syz = sumYZ - n * meanY * meanZ;
+    float Szz = sumZ2 - n * meanZ * meanZ;
 
     // first method:
     float D = Syy * Sxx - Sxy * Sxy;

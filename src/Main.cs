@@ -37,20 +37,20 @@ public class Main : MonoBehaviour
             {
                 // Every match must have a direct child named "attach"; if one does not, Find
                 // returns null and this line throws.
-                GameObject leftHandAttach = handPrototype.transform.Find("attach").gameObject;
+                GameObject handAttach = handPrototype.transform.Find("attach").gameObject;
                 /// Add attached objects to hands
                 string newObjName = attachName+"-"+gameObject.name+"-attached";
                 // The name is built from both names, so calling again with the same pair adds
                 // nothing and each hand holds at most one copy.
-                if (leftHandAttach.transform.Find(newObjName) == null)
+                if (handAttach.transform.Find(newObjName) == null)
                 {
                     GameObject wandModelAttached = GameObject.Instantiate(gameObject);
                     wandModelAttached.name = newObjName;
                     // The world pose is set before parenting; assigning parent keeps the world
                     // pose, so the copy stays exactly on the attach point.
-                    wandModelAttached.transform.position = leftHandAttach.transform.position;
-                    wandModelAttached.transform.rotation = leftHandAttach.transform.rotation;
-                    wandModelAttached.transform.parent = leftHandAttach.transform;
+                    wandModelAttached.transform.position = handAttach.transform.position;
+                    wandModelAttached.transform.rotation = handAttach.transform.rotation;
+                    wandModelAttached.transform.parent = handAttach.transform;
                 }
             }
         }

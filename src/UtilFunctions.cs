@@ -69,21 +69,20 @@ public static class UtilFunctions {
         float mean_y = points.Average(point => point.y);
         float mean_z = points.Average(point => point.z);
 
-        // Despite the names these are plain sums, not means.
-        float mean_x_squared = points.Sum(point => point.x * point.x);
-        float mean_xy = points.Sum(point => point.x * point.y);
-        float mean_xz = points.Sum(point => point.x * point.z);
-        float mean_y_squared = points.Sum(point => point.y * point.y);
-        float mean_yz = points.Sum(point => point.y * point.z);
-        float mean_z_squared = points.Sum(point => point.z * point.z);
+        float sum_x_squared = points.Sum(point => point.x * point.x);
+        float sum_xy = points.Sum(point => point.x * point.y);
+        float sum_xz = points.Sum(point => point.x * point.z);
+        float sum_y_squared = points.Sum(point => point.y * point.y);
+        float sum_yz = points.Sum(point => point.y * point.z);
+        float sum_z_squared = points.Sum(point => point.z * point.z);
 
         // Centered sums: SXX = Σx² − n·x̄², which is n times the variance of x.
-        float SXX = mean_x_squared - point_count * mean_x * mean_x;
-        float SXY = mean_xy - point_count * mean_x * mean_y;
-        float SXZ = mean_xz - point_count * mean_x * mean_z;
-        float SYY = mean_y_squared - point_count * mean_y * mean_y;
-        float SYZ = mean_yz - point_count * mean_y * mean_z;
-        float SZZ = mean_z_squared - point_count * mean_z * mean_z;
+        float SXX = sum_x_squared - point_count * mean_x * mean_x;
+        float SXY = sum_xy - point_count * mean_x * mean_y;
+        float SXZ = sum_xz - point_count * mean_x * mean_z;
+        float SYY = sum_y_squared - point_count * mean_y * mean_y;
+        float SYZ = sum_yz - point_count * mean_y * mean_z;
+        float SZZ = sum_z_squared - point_count * mean_z * mean_z;
 
         float det_x = SYY * SXX - SXY * SXY;
         float det_y = SYZ * SXX - SXY * SXZ;
