@@ -62,9 +62,9 @@ public class NamedPattern
         {
             // Coordinates must lie in 0..1. For example, (0.48, 0.96) sets bit 96 * 101 + 48 =
             // 9744. Values outside that range index past the array and throw.
-            int x = Mathf.RoundToInt(100 * point.x);
-            int y = Mathf.RoundToInt(100 * point.y);
-            matrix [y * 101 + x] = true;
+            int x = Mathf.RoundToInt(width * point.x);
+            int y = Mathf.RoundToInt(height * point.y);
+            matrix [y * (width + 1) + x] = true;
         }
     }
 

@@ -165,7 +165,7 @@ public static class UtilFunctions {
         float mY = float.MaxValue;
         float MY = float.MinValue;
 
-        foreach (Vector3 vec in flatVecs) {
+        foreach (Vector2 vec in flatVecs) {
             float x = vec.x;
             float y = vec.y;
             if (x < mX) {
@@ -183,7 +183,7 @@ public static class UtilFunctions {
         }
 
         int index = 0;
-        foreach (Vector3 vec in flatVecs) {
+        foreach (Vector2 vec in flatVecs) {
             flatVecs[index].x = (vec.x - mX) / (MX - mX);
             flatVecs[index].y = (vec.y - mY) / (MY - mY);
             index++;
